@@ -67,6 +67,22 @@ namespace norvetor.BingPaper.Configuration
         }
 
         /// <summary>
+        /// The code of the country whose image is shown first, such as "us".
+        /// </summary>
+        [ConfigurationProperty("defaultCountry", IsRequired = false)]
+        public String DefaultCountry
+        {
+            get
+            {
+                return (String)base["defaultCountry"];
+            }
+            set
+            {
+                base["defaultCountry"] = value;
+            }
+        }
+
+        /// <summary>
         /// BasicMap means token entries appear as repeated child elements directly under "tokens"
         /// rather than add/remove/clear entries. Entries are keyed by the inherited name attribute,
         /// not by "token".
