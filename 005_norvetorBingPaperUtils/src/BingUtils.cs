@@ -128,6 +128,8 @@ namespace norvetor.BingPaper.Utils
                 // entities.
                 doc.XmlResolver = null;
                 doc.Load(respStream);
+                // Closing the response frees its connection for the next request.
+                resp.Close();
 
                 XmlNode result = doc.SelectSingleNode("images/image");
                 if (null == result)
@@ -306,6 +308,7 @@ namespace norvetor.BingPaper.Utils
             XmlDocument doc = new XmlDocument();
             doc.XmlResolver = null;
             doc.Load(respStream);
+            resp.Close();
 
             XmlNode result = doc.SelectSingleNode("images/image");
             if (null == result)

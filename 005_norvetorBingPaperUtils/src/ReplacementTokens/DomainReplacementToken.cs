@@ -37,7 +37,7 @@ namespace norvetor.BingPaper.Utils.ReplacementTokens
             {
                 WindowsIdentity ident = WindowsIdentity.GetCurrent();
                 int index = ident.Name.IndexOf("\\");
-                string domain = ident.Name.Substring(0, index);
+                string domain = index < 0 ? Environment.UserDomainName : ident.Name.Substring(0, index);
                 tokenizedString = tokenizedString.Replace(GetToken(), domain);
                 // Marks this token as having replaced something in this pass.
                 base.Processed = true;

@@ -15,7 +15,8 @@ namespace norvetor.Shared.Text.ReplacementTokens
         Processed,
         Processing,
         Disabled,
-        Error
+        Error,
+        Value
     }
 
     public interface IReplacementToken
