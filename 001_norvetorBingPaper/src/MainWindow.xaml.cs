@@ -454,7 +454,7 @@ namespace norvetor.BingPaper
 
             if (!string.IsNullOrEmpty(tempFile))
             {
-                bingImage.Source = new BitmapImage(currentImage.ImageUrl);
+                bingImage.Source = new BitmapImage(currentImage.ImageURL);
             }
         }
 

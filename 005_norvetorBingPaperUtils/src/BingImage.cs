@@ -51,10 +51,11 @@ namespace norvetor.BingPaper.Utils
         }
 
         /// <summary>
-        /// Gets or sets the image file location.
+        /// Gets or sets the full path of the saved image; empty when the image went only to a
+        /// temporary file.
         /// </summary>
         /// <value>The image file location.</value>
-        private string ImageFileLocation
+        public string ImageFileName
         {
             get { return imageFileLocation; }
             set { imageFileLocation = value; }

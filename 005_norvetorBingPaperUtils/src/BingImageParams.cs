@@ -11,6 +11,7 @@ namespace norvetor.BingPaper.Utils
         private string countryCode;
         private string path;
         private string fileName;
+        private int dayIndex;
 
 
         /// <summary>
@@ -37,6 +38,15 @@ namespace norvetor.BingPaper.Utils
         {
             get { return countryCode; }
             set { countryCode = value; }
+        }
+
+        /// <summary>
+        /// The number of days before today whose image is fetched (0 is today).
+        /// </summary>
+        public int DayIndex
+        {
+            get { return dayIndex; }
+            set { dayIndex = value; }
         }
 
         public string Path

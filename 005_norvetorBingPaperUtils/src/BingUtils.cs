@@ -21,11 +21,11 @@ namespace norvetor.BingPaper.Utils
         private const string TrackerFileName = "BingDLStatus.xml";
         private const string baseURL = "http://www.bing.com";
         /// <summary>
-        /// Both feed URLs request a single entry (n=1) at offset zero (idx=0), so only today's
-        /// image is ever returned.
+        /// Both feed URLs request a single entry (n=1); the default one is today's (idx=0), the
+        /// other takes the country code ({0}) and the number of days back (idx={1}).
         /// </summary>
         private const string defaultRssURL = "http://www.bing.com/HPImageArchive.aspx?format=xml&idx=0&n=1&cc=en-us";
-        private const string RssURLWithCountryCodeParm = "http://www.bing.com/HPImageArchive.aspx?format=xml&idx=0&n=1&cc={0}";
+        private const string RssURLWithCountryCodeParm = "http://www.bing.com/HPImageArchive.aspx?format=xml&idx={1}&n=1&cc={0}";
 
         private static string bingImageName;
         private static string currentCountryCode;
@@ -97,6 +97,24 @@ namespace norvetor.BingPaper.Utils
         }
 
         /// <summary>
+        /// Gets the key in <see cref="CountryCodes"/> whose value is the current country code, or
+        /// null when no key has that value.
+        /// </summary>
+        /// <value>The name of the current country.</value>
+        public static string CurrentCountryCodeKey
+        {
+            get
+            {
+                foreach (KeyValuePair<string, string> country in countryCodes)
+                {
+                    if (country.Value == CurrentCountryCode)
+                        return country.Key;
+                }
+                return null;
+            }
+        }
+
+        /// <summary>
         /// Gets or sets the country codes supported by Bing.com
         /// </summary>
         /// <value>The country codes.</value>
@@ -117,9 +135,9 @@ namespace norvetor.BingPaper.Utils
             // throwing.
             if (null != bingImageParams)
             {
-                // A null Uri in the parameters throws NullReferenceException here, since Validate
-                // is not called.
-                HttpWebRequest req = (HttpWebRequest)WebRequest.Create(bingImageParams.Uri.ToString());
+                // Without a Uri the feed is asked for the day and country in the parameters.
+                Uri uri = bingImageParams.Uri ?? new Uri(string.Format(RssURLWithCountryCodeParm, bingImageParams.CountryCode, bingImageParams.DayIndex));
+                HttpWebRequest req = (HttpWebRequest)WebRequest.Create(uri.ToString());
                 HttpWebResponse resp = (HttpWebResponse)req.GetResponse();
                 Stream respStream = resp.GetResponseStream();
 
@@ -135,19 +153,19 @@ namespace norvetor.BingPaper.Utils
                 if (null == result)
                     throw new Exception("Unable to find Image node");
 
-                // The url node is dereferenced before the null check further down, so a missing
-                // node fails with NullReferenceException instead of the intended message.
                 XmlNode urlNode = result.SelectSingleNode("url");
+                if (null == urlNode)
+                    throw new Exception("Unable to find URL node");
 
                 string scrubbedImageName = ScrubBingString(urlNode.InnerText);
                 retValue.ImageName = scrubbedImageName;
                 retValue.Copyright = result.SelectSingleNode("copyright").InnerText;
                 retValue.ImageURL = new Uri(string.Format("{0}{1}", baseURL, urlNode.InnerText));
                 
-                retValue.CurrentImage = GetCurrentImage(retValue.ImageURL, bingImageParams.Path, bingImageParams.File);
+                string imageFileName;
+                retValue.CurrentImage = GetCurrentImage(retValue.ImageURL, bingImageParams.Path, bingImageParams.File, out imageFileName);
+                retValue.ImageFileName = imageFileName;
                 
-                if (null == urlNode)
-                    throw new Exception("Unable to find URL node");
                 retValue.HotSpots = GetHotspots(doc);
                 retValue.Messsages = GetMessages(doc);
             }
@@ -161,10 +179,23 @@ namespace norvetor.BingPaper.Utils
         public static BingImage GetBingImage(string countryCode)
         {
             // The code is inserted as given, so an empty code produces "cc=" with no country.
-            Uri uri = new Uri(string.Format(RssURLWithCountryCodeParm, countryCode));
+            Uri uri = new Uri(string.Format(RssURLWithCountryCodeParm, countryCode, 0));
             BingImageParams bingImageParams = new BingImageParams();
             bingImageParams.Uri = uri;
             bingImageParams.CountryCode = countryCode;
+            return GetBingImage(bingImageParams);
+        }
+
+        /// <summary>
+        /// Gets the Bing image of a day for the specified country code.
+        /// </summary>
+        /// <param name="countryCode">The country code.</param>
+        /// <param name="dayIndex">The number of days before today (0 is today).</param>
+        public static BingImage GetBingImage(string countryCode, int dayIndex)
+        {
+            BingImageParams bingImageParams = new BingImageParams();
+            bingImageParams.CountryCode = countryCode;
+            bingImageParams.DayIndex = dayIndex;
             return GetBingImage(bingImageParams);
         }
         
@@ -174,8 +205,9 @@ namespace norvetor.BingPaper.Utils
         /// <param name="uri">The URI.</param>
         /// <param name="path">The path.</param>
         /// <param name="fileName">Name of the file.</param>
+        /// <param name="imageFileName">The full path of the saved image, empty when it went to a temporary file.</param>
         /// <returns></returns>
-        private static Image GetCurrentImage(Uri uri, string path, string fileName)
+        private static Image GetCurrentImage(Uri uri, string path, string fileName, out string imageFileName)
         {
             bool useTemp = false;
  
@@ -194,6 +226,7 @@ namespace norvetor.BingPaper.Utils
                 useTemp = true;
             }
 
+            CreateFilePath(TokenManager.Parse(path));
             string destinationFilePath = System.IO.Path.Combine(TokenManager.Parse(path), TokenManager.Parse(fileName));
 
             Image currentImage = null;
@@ -212,6 +245,7 @@ namespace norvetor.BingPaper.Utils
             // closed.
             if (useTemp)
                 File.Delete(destinationFilePath);
+            imageFileName = useTemp ? string.Empty : destinationFilePath;
 
             return currentImage;
         }
@@ -290,7 +324,7 @@ namespace norvetor.BingPaper.Utils
         {
             // Always queries the feed for CurrentCountryCode, regardless of the URL passed to the
             // public methods.
-            string url = string.Format(RssURLWithCountryCodeParm, CurrentCountryCode);
+            string url = string.Format(RssURLWithCountryCodeParm, CurrentCountryCode, 0);
             HttpWebRequest req = (HttpWebRequest)WebRequest.Create(url);
             HttpWebResponse resp = null;
             try

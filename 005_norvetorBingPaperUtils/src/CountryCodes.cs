@@ -35,8 +35,7 @@ namespace norvetor.BingPaper.Utils
             this.Add("Australia", "au");
             this.Add("New Zealand", "nz");
             this.Add("Germany", "de");
-            // The key is spelled "Canda". Lookups must use that exact string.
-            this.Add("Canda", "ca");
+            this.Add("Canada", "ca");
         }
     }
 }

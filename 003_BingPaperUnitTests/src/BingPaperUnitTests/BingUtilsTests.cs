@@ -1,7 +1,9 @@
 using System;
+using System.IO;
 using Microsoft.VisualStudio.TestTools.UnitTesting;
 using System.ServiceProcess;
 using System.Linq;
+using norvetor.BingPaper.Utils;
 
 namespace BingPaperUnitTests
 {
@@ -82,6 +84,82 @@ namespace BingPaperUnitTests
             var expected = "us";
             var countryCode = norvetor.BingPaper.Utils.BingUtils.CurrentCountryCode;
             Assert.AreEqual(expected, countryCode);
+        }
+
+        /// <summary>
+        /// A day's image for a country is saved under the expanded, newly created folder, with
+        /// its hot spots and messages read.
+        /// </summary>
+        [TestMethod]
+        public void GetBingImageSavesTheDayAndCountryAsked()
+        {
+            var root = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
+            var bp = new BingImageParams { CountryCode = "de", DayIndex = 2, Path = Path.Combine(root, "$year$"), File = "saved.jpg" };
+            var bi = BingUtils.GetBingImage(bp);
+
+            Assert.AreEqual(Path.Combine(root, DateTime.Now.Year.ToString(), "saved.jpg"), bi.ImageFileName);
+            Assert.IsTrue(File.Exists(bi.ImageFileName));
+            Assert.AreNotEqual(bi.ImageName, BingUtils.GetBingImage("de", 1).ImageName);
+            Assert.AreNotEqual(bi.ImageName, BingUtils.GetBingImage("jp", 2).ImageName);
+            Assert.IsFalse(string.IsNullOrEmpty(bi.HotSpots.Single().Query));
+            Assert.IsTrue(bi.HotSpots.Single().LocationX > 0);
+            Assert.IsTrue(bi.Messsages.Single().Link.IsAbsoluteUri);
+        }
+
+        /// <summary>
+        /// Without a path or a file name the image goes only to a temporary file, which is deleted.
+        /// </summary>
+        [TestMethod]
+        public void GetBingImageWithoutPathOrFileLeavesNoFile()
+        {
+            var before = Directory.GetFiles(Path.GetTempPath(), "*.tmp");
+            var bi = BingUtils.GetBingImage(new BingImageParams { CountryCode = "us" });
+
+            Assert.IsNotNull(bi.CurrentImage);
+            Assert.AreEqual(string.Empty, bi.ImageFileName);
+            Assert.AreEqual(0, Directory.GetFiles(Path.GetTempPath(), "*.tmp").Except(before).Count());
+        }
+
+        /// <summary>
+        /// The current image is archived once: the tracker skips it until ForceDownload.
+        /// </summary>
+        [TestMethod]
+        public void GetCurrentBingImageSkipsWhatTheTrackerHolds()
+        {
+            var folder = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
+            BingUtils.ForceDownload();
+            var saved = BingUtils.GetCurrentBingImage(folder);
+            Assert.IsTrue(File.Exists(saved));
+
+            File.Delete(saved);
+            Assert.AreEqual(string.Empty, BingUtils.GetCurrentBingImage(folder));
+
+            BingUtils.ForceDownload();
+            Assert.AreEqual(saved, BingUtils.GetCurrentBingImage(folder));
+            Assert.IsTrue(File.Exists(saved));
+        }
+
+        /// <summary>
+        /// Tokens follow the current country and date; the country's key follows its code.
+        /// </summary>
+        [TestMethod]
+        public void TokensFollowTheCurrentCountry()
+        {
+            try
+            {
+                BingUtils.CurrentCountryCode = "ca";
+                BingUtils.LoadTokens();
+
+                Assert.AreEqual("Canada", BingUtils.CurrentCountryCodeKey);
+                Assert.AreEqual("ca", BingUtils.ParseTokens("$countrycode$"));
+                Assert.AreEqual(BingUtils.GetBingImage("ca").ImageName, BingUtils.ParseTokens("$bingimagename$"));
+                Assert.AreEqual(DateTime.Now.ToString("MM-dd"), BingUtils.ParseTokens("$month$-$day$"));
+            }
+            finally
+            {
+                BingUtils.CurrentCountryCode = null;
+                BingUtils.LoadTokens();
+            }
         }
     }
 }
