@@ -49,9 +49,7 @@ namespace norvetor.BingPaper
             tokenList.Add(@"$second$", ParseTokens(@"$second$")); 
             tokenList.Add(@"$milisecond$", ParseTokens(@"$milisecond$"));
             tokenList.Add(@"$currentuser$", ParseTokens(@"$currentuser$"));
-            // The key and the token passed to ParseTokens differ, so this value is the expanded
-            // $currentuserwithdomain$ text.
-            tokenList.Add(@"$currentuseranddomain$", ParseTokens(@"$currentuserwithdomain$"));
+            tokenList.Add(@"$currentuserwithdomain$", ParseTokens(@"$currentuserwithdomain$"));
             tokenList.Add(@"$bingimagename$",ParseTokens(@"$bingimagename$"));
         }
 #endregion
@@ -251,12 +249,13 @@ namespace norvetor.BingPaper
                 tokenizedString = tokenizedString.Replace(@"$currentuserwithdomain$", principal.Name);
             }
 
-            // Takes the part before the backslash as the domain.
+            // Takes the part before the backslash as the domain, or the machine's domain when the
+            // name has no backslash.
             if (tokenizedString.Contains(@"$currentdomain$"))
             {
                 WindowsIdentity principal = WindowsIdentity.GetCurrent();
                 int pos = principal.Name.IndexOf(@"\");
-                string userName = principal.Name.Substring(0, pos);
+                string userName = pos < 0 ? Environment.UserDomainName : principal.Name.Substring(0, pos);
                 tokenizedString = tokenizedString.Replace(@"$currentdomain$", userName);
             }
 
