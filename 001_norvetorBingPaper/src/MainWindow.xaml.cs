@@ -706,11 +706,11 @@ namespace norvetor.BingPaper
         {
             // This is done in the interface because it uses the interface's textbox.
             LoadSettings();
+            _dispatcherTimer.Tick += DispatcherTimerTick;
 
             if (autoRefreshCheckBox.IsChecked != null && autoRefreshCheckBox.IsChecked.Value)
             {
                 // The interval comes from the config value loaded just above.
-                _dispatcherTimer.Tick += DispatcherTimerTick;
                 _dispatcherTimer.Interval = _refreshInterval;
                 SetRefreshLabel();
                 _dispatcherTimer.Start();
