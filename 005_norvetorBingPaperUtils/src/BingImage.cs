@@ -84,12 +84,13 @@ namespace norvetor.BingPaper.Utils
         #region IDisposable Members
 
         /// <summary>
-        /// Disposes only the held image. The image stays null until GetBingImage fills it, so
-        /// disposing an unfilled BingImage throws NullReferenceException.
+        /// Disposes only the held image. The image stays null until GetBingImage fills it, and
+        /// disposing an unfilled BingImage does nothing.
         /// </summary>
         public void Dispose()
         {
-            CurrentImage.Dispose();
+            if (CurrentImage != null)
+                CurrentImage.Dispose();
         }
 
         #endregion

@@ -145,9 +145,16 @@ namespace norvetor.BingPaper.Utils
                 // Clearing the resolver stops the feed document from pulling in external DTDs or
                 // entities.
                 doc.XmlResolver = null;
-                doc.Load(respStream);
-                // Closing the response frees its connection for the next request.
-                resp.Close();
+                // Closing the response, even when the answer is no XML, frees its connection for
+                // the next request.
+                try
+                {
+                    doc.Load(respStream);
+                }
+                finally
+                {
+                    resp.Close();
+                }
 
                 XmlNode result = doc.SelectSingleNode("images/image");
                 if (null == result)
@@ -234,15 +241,18 @@ namespace norvetor.BingPaper.Utils
             WebUtils.GetFile(uri, destinationFilePath);
             // WebClient opens the saved local file path as a file URI, reading the downloaded copy
             // back from disk.
-            using (Stream imageStream = new WebClient().OpenRead(destinationFilePath))
+            using (WebClient webClient = new WebClient())
+            using (Stream imageStream = webClient.OpenRead(destinationFilePath))
             {
-                currentImage = Image.FromStream(imageStream);
+                // The image is read from a copy in memory, which it needs for as long as it lives.
+                MemoryStream imageCopy = new MemoryStream();
+                imageStream.CopyTo(imageCopy);
+                currentImage = Image.FromStream(imageCopy);
                 imageStream.Flush();
                 imageStream.Close();
             }
-            // The file is deleted only after the stream is closed, because Image.FromStream has
-            // already read it. The returned Image still depends on that stream, which is now
-            // closed.
+            // The file is deleted only after the stream is closed; the returned Image keeps its
+            // own copy.
             if (useTemp)
                 File.Delete(destinationFilePath);
             imageFileName = useTemp ? string.Empty : destinationFilePath;
@@ -341,8 +351,14 @@ namespace norvetor.BingPaper.Utils
 
             XmlDocument doc = new XmlDocument();
             doc.XmlResolver = null;
-            doc.Load(respStream);
-            resp.Close();
+            try
+            {
+                doc.Load(respStream);
+            }
+            finally
+            {
+                resp.Close();
+            }
 
             XmlNode result = doc.SelectSingleNode("images/image");
             if (null == result)
@@ -407,6 +423,8 @@ namespace norvetor.BingPaper.Utils
                 }
                 catch (Exception)
                 {
+                    // The tracker already names the image, so it is dropped to fetch it next time.
+                    ForceDownload();
                     throw;
                 }
             }

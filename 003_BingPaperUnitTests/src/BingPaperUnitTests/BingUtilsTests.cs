@@ -1,8 +1,10 @@
 using System;
 using System.IO;
+using System.Xml;
 using Microsoft.VisualStudio.TestTools.UnitTesting;
 using System.ServiceProcess;
 using System.Linq;
+using System.Net;
 using norvetor.BingPaper.Utils;
 
 namespace BingPaperUnitTests
@@ -107,7 +109,8 @@ namespace BingPaperUnitTests
         }
 
         /// <summary>
-        /// Without a path or a file name the image goes only to a temporary file, which is deleted.
+        /// Without a path or a file name the image goes only to a temporary file, which is deleted,
+        /// and disposing an unfilled image does nothing.
         /// </summary>
         [TestMethod]
         public void GetBingImageWithoutPathOrFileLeavesNoFile()
@@ -118,6 +121,21 @@ namespace BingPaperUnitTests
             Assert.IsNotNull(bi.CurrentImage);
             Assert.AreEqual(string.Empty, bi.ImageFileName);
             Assert.AreEqual(0, Directory.GetFiles(Path.GetTempPath(), "*.tmp").Except(before).Count());
+            new BingImage().Dispose();
+        }
+
+        /// <summary>
+        /// A feed answer that is no XML throws, and frees its connection for the requests after it.
+        /// </summary>
+        [TestMethod]
+        public void GetBingImageFreesTheConnectionOfAnUnreadableFeed()
+        {
+            var image = BingUtils.GetBingImage("us").ImageURL;
+            for (var i = 0; i < 3; i++)
+            {
+                Assert.ThrowsException<XmlException>(() => BingUtils.GetBingImage(new BingImageParams { Uri = image }));
+            }
+            Assert.IsNotNull(BingUtils.GetBingImage("us").CurrentImage);
         }
 
         /// <summary>
@@ -137,6 +155,12 @@ namespace BingPaperUnitTests
             BingUtils.ForceDownload();
             Assert.AreEqual(saved, BingUtils.GetCurrentBingImage(folder));
             Assert.IsTrue(File.Exists(saved));
+
+            // A download that fails leaves the image to the next run.
+            BingUtils.ForceDownload();
+            File.Delete(saved);
+            Assert.ThrowsException<WebException>(() => BingUtils.GetCurrentBingImage(new Uri(Path.Combine(folder, "missing")), folder));
+            Assert.AreEqual(saved, BingUtils.GetCurrentBingImage(folder));
         }
 
         /// <summary>
