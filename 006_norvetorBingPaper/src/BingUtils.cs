@@ -270,8 +270,8 @@ namespace norvetor.BingPaper
             //Search the content for the g_img={url:' tag
             int pos = bingContent.IndexOf(@"g_img={url:'");
             int endPos = 0 ;
-            // A match at index 0 leaves endPos at 0 and the extraction below yields an empty
-            // string.
+            // A match at index 0 leaves endPos at 0 and the extraction below finds no quoted
+            // url.
             if (pos > 0)
             {
                 endPos = bingContent.IndexOf(@"'}", pos);
@@ -281,8 +281,8 @@ namespace norvetor.BingPaper
             {
                 throw new Exception("Unable to determine the URL that is necessary to download the current image.");
             }
-            //Extract from bingContent a new string that is target={url:'dev/1234567/..../blah.jpg  
-            string testString = bingContent.Substring(pos, endPos - pos);
+            //Extract from bingContent a new string that is target={url:'dev/1234567/..../blah.jpg'
+            string testString = bingContent.Substring(pos, endPos - pos + 1);
             
             //Parse the string so that between the first pair of single-quotes appears the image name.
             pos = testString.IndexOf(@"'");

@@ -26,6 +26,10 @@ namespace BingPaperUnitTests
             var feed = new Uri(baseURL + "/HPImageArchive.aspx?format=xml&idx=0&n=1&cc=en-us");
             var ex = Assert.ThrowsException<Exception>(() => OlderBingUtils.GetBingImageName(feed));
             StringAssert.StartsWith(ex.Message, "Unable to determine the URL");
+
+            var page = Path.GetTempFileName();
+            File.WriteAllText(page, "<script>g_img={url:'/az/hprichbg/rb/Lake_EN-US.jpg'};</script>");
+            Assert.AreEqual("/az/hprichbg/rb/Lake_EN-US.jpg", OlderBingUtils.GetBingImageName(new Uri(page)));
         }
 
         /// <summary>
