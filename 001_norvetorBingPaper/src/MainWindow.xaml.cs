@@ -40,13 +40,14 @@ namespace norvetor.BingPaper
         {
             get
             {
-                // The setting is read on every access. A missing or empty value keeps 255.
+                // The setting is read on every access. A missing, empty or unreadable value keeps
+                // 255.
                 var lengthLimitString = ConfigurationManager.AppSettings["lengthLimit"];
                 _log.DebugFormat("lengthLimit present in the config file, using it's value which is: [{0}]", lengthLimitString);
                 short lengthLimit = DefaultLengthLimit;
                 if (!string.IsNullOrEmpty(lengthLimitString))
                 {
-                    short.TryParse(lengthLimitString, out lengthLimit);
+                    if (!short.TryParse(lengthLimitString, out lengthLimit)) lengthLimit = DefaultLengthLimit;
                 }
                 _log.DebugFormat("Final LengthLimit value: [{0}]", lengthLimit);
                 return lengthLimit;
@@ -252,8 +253,8 @@ namespace norvetor.BingPaper
                     var countryHasValue = App.CommandLineArgs[CountryCodeArg];
                     // A value longer than two characters is matched exactly against the
                     // CountryCodes keys. If no key matches, CurrentCountryCode keeps its previous
-                    // value. An empty or missing value goes to the else branch and is assigned as
-                    // is.
+                    // value. Any other value is assigned as is, and an empty or missing one keeps
+                    // the country already set, such as the config file's default.
                     if (!string.IsNullOrEmpty(countryHasValue) && countryHasValue.Length > 2)
                     {
                         // If it's a nicename that was given, find the country code.
@@ -264,7 +265,7 @@ namespace norvetor.BingPaper
                             break;
                         }
                     }
-                    else
+                    else if (!string.IsNullOrEmpty(countryHasValue))
                     {
                         // Otherwise use the value.
                         BingUtils.CurrentCountryCode = countryHasValue;
@@ -456,6 +457,7 @@ namespace norvetor.BingPaper
             {
                 bingImage.Source = new BitmapImage(currentImage.ImageURL);
             }
+            File.Delete(tempFile);
         }
 
         /// <summary>
@@ -535,9 +537,9 @@ namespace norvetor.BingPaper
 
         void GetImageAndSetWallpaper()
         {
-            // _imageName is only tested for emptiness. When the configured file name is empty, the
-            // text box name is not passed and BingImageParams keeps its own File value.
-            _imageName = BingPaperConfig.Settings.Archive.FileName;
+            // _imageName is only tested for emptiness. When the text box is empty, no name is
+            // passed and BingImageParams keeps its own File value.
+            _imageName = fileNameTextBox.Text;
             _fileName = string.Empty;
 
             // Appending the backslash fires TextChanged, which recomputes the length label.
@@ -664,7 +666,7 @@ namespace norvetor.BingPaper
         {
             var tokenListBox = sender as ListBox;
 
-            if (tokenListBox != null)
+            if (tokenListBox != null && tokenListBox.SelectedItem != null)
             {
                 // Items have the form "key=value", as built in PopulateTokens, and only the part
                 // before the first '=' is inserted.
