@@ -250,25 +250,25 @@ namespace norvetor.BingPaper
                 if (processed)
                 {
                     var bingImageParams =  new BingImageParams();
-                    var countryHasValue = App.CommandLineArgs[CountryCodeArg];
+                    var countryCode = App.CommandLineArgs[CountryCodeArg];
                     // A value longer than two characters is matched exactly against the
                     // CountryCodes keys. If no key matches, CurrentCountryCode keeps its previous
                     // value. Any other value is assigned as is, and an empty or missing one keeps
                     // the country already set, such as the config file's default.
-                    if (!string.IsNullOrEmpty(countryHasValue) && countryHasValue.Length > 2)
+                    if (!string.IsNullOrEmpty(countryCode) && countryCode.Length > 2)
                     {
                         // If it's a nicename that was given, find the country code.
                         foreach (var kvp in BingUtils.CountryCodes)
                         {
-                            if (!kvp.Key.Equals(countryHasValue)) continue;
+                            if (!kvp.Key.Equals(countryCode)) continue;
                             BingUtils.CurrentCountryCode = kvp.Value;
                             break;
                         }
                     }
-                    else if (!string.IsNullOrEmpty(countryHasValue))
+                    else if (!string.IsNullOrEmpty(countryCode))
                     {
                         // Otherwise use the value.
-                        BingUtils.CurrentCountryCode = countryHasValue;
+                        BingUtils.CurrentCountryCode = countryCode;
                     }
 
                     bingImageParams.CountryCode = BingUtils.CurrentCountryCode;
@@ -361,7 +361,7 @@ namespace norvetor.BingPaper
             if (_log.IsInfoEnabled) _log.Info("Loading settings...");
             // The section name must match the one in the config file, and a missing section throws
             // here.
-            _bingPaperConfig = ConfigurationManager.GetSection("bingPaper") as BingPaperConfigSection;
+            _bingPaperConfig = ConfigurationManager.GetSection(BingPaperConfigSection.SectionName) as BingPaperConfigSection;
 
             if (_bingPaperConfig != null)
             {
@@ -394,8 +394,8 @@ namespace norvetor.BingPaper
             }
             else
             {
-                if (_log.IsErrorEnabled) _log.ErrorFormat("Unable to load the configuration settings.  The configuration file may be missing the section: [{0}].", "bingPaper");
-                throw new Exception(string.Format("The configuration file is missing the section: {0}.", "bingPaper"));
+                if (_log.IsErrorEnabled) _log.ErrorFormat("Unable to load the configuration settings.  The configuration file may be missing the section: [{0}].", BingPaperConfigSection.SectionName);
+                throw new Exception(string.Format("The configuration file is missing the section: {0}.", BingPaperConfigSection.SectionName));
             }
         }
 
@@ -412,7 +412,7 @@ namespace norvetor.BingPaper
                     // This is a separate object from the cached _bingPaperConfig, so saving does
                     // not update the cached values.
                     var config = ConfigurationManager.OpenExeConfiguration(ConfigurationUserLevel.None);
-                    var settings = config.GetSection("bingPaper") as BingPaperConfigSection;
+                    var settings = config.GetSection(BingPaperConfigSection.SectionName) as BingPaperConfigSection;
                     if (settings != null)
                     {
                         settings.Settings.Archive.FileName = fileNameTextBox.Text;
@@ -572,14 +572,14 @@ namespace norvetor.BingPaper
                 var tempDir = IoPath.GetTempPath();
                 var tempFile = IoPath.GetTempFileName();
 
-                var copyDir = IoPath.Combine(tempDir, tempFile);
+                var copyPath = IoPath.Combine(tempDir, tempFile);
 
                 // GetTempFileName has already created an empty file. Because tempFile is rooted,
                 // Combine returns it unchanged, so this deletes that file and lets the File.Copy
                 // below, which does not overwrite, succeed.
-                if (File.Exists(copyDir))
+                if (File.Exists(copyPath))
                 {
-                    File.Delete(copyDir);
+                    File.Delete(copyPath);
                 }
 
                 if (!string.IsNullOrEmpty(_fileName))
@@ -587,10 +587,10 @@ namespace norvetor.BingPaper
                     File.Copy(_fileName, tempFile);
                 }
 
-                if (!string.IsNullOrEmpty(copyDir))
+                if (!string.IsNullOrEmpty(copyPath))
                 {
                     // The preview loads the temporary copy, not the archived file at _fileName.
-                    bingImage.Source = new BitmapImage(new Uri(copyDir));
+                    bingImage.Source = new BitmapImage(new Uri(copyPath));
 
                     if (setAsWallPaperCheckBox.IsChecked != null)
                     {
@@ -802,9 +802,9 @@ namespace norvetor.BingPaper
         {
             if (e.AddedItems.Count > 0)
             {
-                var countryCode = e.AddedItems[0].ToString();
+                var countryName = e.AddedItems[0].ToString();
                 // The combo holds CountryCodes keys, and the code stored is the matching value.
-                BingUtils.CurrentCountryCode = BingUtils.CountryCodes[countryCode];
+                BingUtils.CurrentCountryCode = BingUtils.CountryCodes[countryName];
                 PopulateTokens();
                 SetResultLabel();
                 SetCurrentBingImage(Convert.ToInt16(daySlider.Value));

@@ -26,9 +26,9 @@ namespace norvetor.BingPaper.Utils
             MinuteReplacementToken mnrt = new MinuteReplacementToken(DefaultFormat);
             SecondReplacementToken scrt = new SecondReplacementToken(DefaultFormat);
             MillisecondReplacementToken msrt = new MillisecondReplacementToken(DefaultFormat);
-            DomainReplacementToken t = new DomainReplacementToken();
-            CurrentUserReplacementToken u = new CurrentUserReplacementToken();
-            CurrentUserWithDomainReplacementToken cu = new CurrentUserWithDomainReplacementToken();
+            DomainReplacementToken dmrt = new DomainReplacementToken();
+            CurrentUserReplacementToken curt = new CurrentUserReplacementToken();
+            CurrentUserWithDomainReplacementToken cudrt = new CurrentUserWithDomainReplacementToken();
             tokens.Add(mrt.Token, mrt);
             tokens.Add(drt.Token, drt);
             tokens.Add(yrt.Token, yrt);
@@ -38,9 +38,9 @@ namespace norvetor.BingPaper.Utils
             // the order of construction.
             tokens.Add(msrt.Token, msrt);
             tokens.Add(scrt.Token, scrt);
-            tokens.Add(t.Token, t);
-            tokens.Add(u.Token, u);
-            tokens.Add(cu.Token, cu);
+            tokens.Add(dmrt.Token, dmrt);
+            tokens.Add(curt.Token, curt);
+            tokens.Add(cudrt.Token, cudrt);
         }
 
         private static TokenList tokens = new TokenList();

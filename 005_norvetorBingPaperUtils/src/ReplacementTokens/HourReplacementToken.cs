@@ -82,8 +82,8 @@ namespace norvetor.BingPaper.Utils.ReplacementTokens
             {
                 // The hour comes from DateTime.Now.Hour, which runs 0 to 23. For example, "{0:00}"
                 // gives "07" at 7 AM.
-                string formattedMonth = string.Format(this.FormatString, DateTime.Now.Hour);
-                tokenizedString = tokenizedString.Replace(token, formattedMonth);
+                string formattedHour = string.Format(this.FormatString, DateTime.Now.Hour);
+                tokenizedString = tokenizedString.Replace(token, formattedHour);
                 this.Processed = true;
             }
             return tokenizedString;

@@ -83,8 +83,8 @@ namespace norvetor.BingPaper.Utils.ReplacementTokens
             {
                 // The minute value runs 0 to 59. For example, "{0:00}" turns 4 into "04". The
                 // clock is read at replacement time.
-                string formattedMonth = string.Format(FormatString, DateTime.Now.Minute);
-                tokenizedString = tokenizedString.Replace(Token, formattedMonth);
+                string formattedMinute = string.Format(FormatString, DateTime.Now.Minute);
+                tokenizedString = tokenizedString.Replace(Token, formattedMinute);
                 Processed = true;
             }
             return tokenizedString;

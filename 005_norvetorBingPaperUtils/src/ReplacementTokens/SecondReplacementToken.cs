@@ -80,8 +80,8 @@ namespace norvetor.BingPaper.Utils.ReplacementTokens
             {
                 // The second value runs 0 to 59. For example, "{0:00}" turns 3 into "03". The
                 // clock is read for each replacement.
-                string formattedMonth = string.Format(FormatString, DateTime.Now.Second);
-                tokenizedString = tokenizedString.Replace(Token, formattedMonth);
+                string formattedSecond = string.Format(FormatString, DateTime.Now.Second);
+                tokenizedString = tokenizedString.Replace(Token, formattedSecond);
                 Processed = true;
             }
             return tokenizedString;
